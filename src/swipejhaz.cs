@@ -49,6 +49,7 @@ public partial class swipejhaz : MonoBehaviour {
 	public GameObject NewCarsUnlocked;
 	AudioSource ad;
 	private bool canMove = true;
+	Vector3 origPos, pos;
 
 
 
