@@ -234,7 +234,8 @@ namespace UnityEngine
 		}
 	}
 
-	// Counts the frames' scaled seconds from the frame after it is yielded.
+	// Counts the frames' scaled (or, for realtime waits, real) seconds from the frame after it is
+	// yielded.
 	public class WaitForSeconds
 	{
 		readonly float seconds;
@@ -331,9 +332,10 @@ namespace UnityEngine.SceneManagement
 			if (pending is not int index)
 				return;
 			pending = null;
+			Scene next = new Scene { name = scenes [index], buildIndex = index };
 			foreach (var g in GameObject.all.ToArray ())
 				Object.Destroy (g);
-			active = new Scene { name = scenes [index], buildIndex = index };
+			active = next;
 			sceneLoaded?.Invoke (active);
 		}
 	}
