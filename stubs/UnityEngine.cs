@@ -63,7 +63,10 @@ namespace UnityEngine
 			obj.destroyed = true;
 		}
 
-		public static T FindObjectOfType<T> () => GameObject.all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ().FirstOrDefault ();
+		public static T FindObjectOfType<T> () => Active<T> ().FirstOrDefault ();
+
+		// The components of type T on active objects.
+		internal static IEnumerable<T> Active<T> () => GameObject.all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ();
 	}
 
 	public class GameObject : Object
@@ -84,10 +87,9 @@ namespace UnityEngine
 
 		public void SetActive (bool value)
 		{
-			if (activeSelf == value)
-				return;
+			bool before = activeInHierarchy;
 			activeSelf = value;
-			if (transform.parent == null || transform.parent.gameObject.activeInHierarchy)
+			if (activeInHierarchy != before)
 				Notify (value ? "OnEnable" : "OnDisable");
 		}
 
@@ -196,7 +198,7 @@ namespace UnityEngine
 				r.Tick ();
 		}
 
-		static MonoBehaviour[] Live () => GameObject.all.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<MonoBehaviour> ().Where (b => b.enabled).ToArray ();
+		static MonoBehaviour[] Live () => Active<MonoBehaviour> ().Where (b => b.enabled).ToArray ();
 
 		class Routine
 		{
