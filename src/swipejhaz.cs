@@ -47,7 +47,7 @@ public partial class swipejhaz : MonoBehaviour {
 	public GameObject coins_Button;
 	public GameObject[] CarNames;
 	public GameObject NewCarsUnlocked;
-	AudioSource ad;
+	AudioSource audioSource;
 	private bool canMove = true;
 	Vector3 origPos, pos;
 
@@ -63,7 +63,7 @@ public partial class swipejhaz : MonoBehaviour {
 		// Counted on each enable, so children added or removed while disabled are picked up next
 		// time.
 		Iterations = Panel.transform.childCount;
-		ad = GetComponent<AudioSource>();
+		audioSource = GetComponent<AudioSource>();
 	}
 
 	//Disable the Touch Event
@@ -136,8 +136,8 @@ public partial class swipejhaz : MonoBehaviour {
 	public void MoveLeft(){
 
 		if (canMove) {
-			if (!ad.isPlaying) {
-				ad.Play();
+			if (!audioSource.isPlaying) {
+				audioSource.Play();
 				print ("Play");
 			}
 			// Iterations is the child count of Panel, so the last valid index is Iterations-1;
@@ -173,7 +173,7 @@ public partial class swipejhaz : MonoBehaviour {
 	//Move Screen to Right
 	public void MoveRight(){
 		if (canMove) {
-			if (!ad.isPlaying) {
+			if (!audioSource.isPlaying) {
 				print ("Play");
 			}
 
