@@ -84,11 +84,11 @@ public class UIController : MonoBehaviour
 		showCoins.GetComponent<Text> ().text = c.ToString();
 		UpdateCoins ();
 		showCoins.SetActive (true);
-		StartCoroutine ("cf");
+		StartCoroutine ("HideShowCoins");
 	}
 
 	//Wait for a few seconds and dissable the show Coins Game Object
-	IEnumerator cf(){
+	IEnumerator HideShowCoins(){
 		yield return new WaitForSeconds (5f);
 		showCoins.SetActive (false);
 	}
