@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-public partial class swipejhaz : MonoBehaviour {
+public class swipejhaz : MonoBehaviour {
 	//Instance of the currentIndex
 	public static int aircraftIndex = 0;
 
