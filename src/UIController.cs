@@ -287,8 +287,7 @@ public class UIController : MonoBehaviour
 		// level plus one, and is not raised further once it reaches 30.
 		if ((PlayerPrefs.GetInt ("LevelsUnlocked") <= int.Parse (SceneManager.GetActiveScene ().name)) && PlayerPrefs.GetInt ("LevelsUnlocked") < 30) {
 			PlayerPrefs.SetInt ("LevelsUnlocked", (int.Parse (SceneManager.GetActiveScene ().name) + 1));
-			int i = PlayerPrefs.GetInt ("LevelsUnlocked");
-			print ("Levels after 10 " + i);
+			print ("Levels after 10 " + PlayerPrefs.GetInt ("LevelsUnlocked"));
 		}
 		// A completed level always adds 100 coins, including on replays.
 		PlayerPrefs.SetInt ("GetCoins", PlayerPrefs.GetInt ("GetCoins") + 100);
